@@ -1,4 +1,6 @@
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -14,6 +16,7 @@ public class GameTests
 {
     private readonly Loader loader;
     private readonly SoundManager sounds;
+    private readonly PointerEventData pointer = new PointerEventData();
 
     public GameTests()
     {
@@ -52,5 +55,263 @@ public class GameTests
             World.Step(51);
             Assert.Equal(new[] { next[i] }, SceneManager.loaded);
         }
+    }
+
+    // Job 2: menu start.
+    [Fact]
+    public void MenuBubbleClickStartsTheGameOnce()
+    {
+        Animator bubAnimator = new GameObject().AddComponent<Animator>();
+        GameObject menu = new GameObject();
+        Animator animator = menu.AddComponent<Animator>();
+        MenuBubble menuBubble = menu.AddComponent<MenuBubble>();
+        menuBubble.bubAnimator = bubAnimator;
+        menuBubble.OnPointerClick(pointer);
+        Assert.True(animator.GetBool("Pop") && bubAnimator.GetBool("WakeUp") && sounds.bigBubblePopping.isPlaying);
+        World.Step(102);
+        Assert.Equal(new[] { "Dialogue 1" }, SceneManager.loaded);
+
+        // A second click starts nothing more: the black stays clear.
+        menuBubble.OnPointerClick(pointer);
+        World.Step(10);
+        Assert.Equal(0f, loader.Black.color.a);
+    }
+
+    // The bubble at the bottom of a level, at its scene scale 0.2.
+    private static MainBubble Bubble()
+    {
+        GameObject bubble = new GameObject();
+        bubble.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
+        bubble.AddComponent<Animator>();
+        bubble.AddComponent<Collider2D>();
+        return bubble.AddComponent<MainBubble>();
+    }
+
+    // Waits for the bubble to grow in, presses it for a step, releases it and lets it fly.
+    private void Shoot(MainBubble bubble)
+    {
+        World.Step(100);
+        bubble.OnPointerDown(pointer);
+        World.Step(1);
+        bubble.OnPointerUp(pointer);
+        World.Step(20);
+    }
+
+    // Job 3: bubble shot. Grow-in takes 23 steps, inflating 0.2 to 0.5 about 100.
+    [Fact]
+    public void BubbleGrowsInflatesWhileHeldAndLaunchesOnRelease()
+    {
+        MainBubble bubble = Bubble();
+        World.Step(23);
+        Assert.Equal(0.2f, bubble.transform.localScale.x);
+        bubble.OnPointerDown(pointer);
+        World.Step(150);
+        Assert.InRange(bubble.transform.localScale.x, 0.5f, 0.503f);
+        Assert.True(sounds.bubbleStretching.isPlaying);
+        bubble.OnPointerUp(pointer);
+        World.Step(10);
+        Assert.False(sounds.bubbleStretching.isPlaying);
+        Assert.Equal(2f, bubble.transform.position.y, 3);
+
+        // Unhit, it is back at its start after 5 s of flight.
+        World.Step(240);
+        Assert.True(bubble.transform.position.y > 49);
+        World.Step(1);
+        Assert.Equal(0f, bubble.transform.position.y);
+    }
+
+    [Fact]
+    public void BubbleReleasedBeforeItHasGrownLaunchesNothing()
+    {
+        MainBubble bubble = Bubble();
+        bubble.OnPointerDown(pointer);
+        World.Step(10);
+        bubble.OnPointerUp(pointer);
+        World.Step(30);
+        Assert.Equal(0f, bubble.transform.position.y);
+        Assert.False(sounds.bubbleStretching.isPlaying);
+    }
+
+    // A dirt piece as DirtyBoi holds it.
+    private static Dirt Piece()
+    {
+        GameObject piece = new GameObject();
+        piece.AddComponent<SpriteRenderer>();
+        piece.AddComponent<Animator>();
+        return piece.AddComponent<Dirt>();
+    }
+
+    // DirtyBoi with three dirt pieces, above the bubble.
+    private static DirtyBoi Level()
+    {
+        GameObject boi = new GameObject { tag = "DirtyBoi" };
+        boi.transform.position = new Vector3(0, 3, 0);
+        boi.AddComponent<Collider2D>();
+        boi.SetActive(false);
+        DirtyBoi dirtyBoi = boi.AddComponent<DirtyBoi>();
+        dirtyBoi.dirt = new[] { Piece(), Piece(), Piece() };
+        boi.SetActive(true);
+        return dirtyBoi;
+    }
+
+    // Job 4: cleaning hit.
+    [Fact]
+    public void BubbleHittingDirtyBoiCleansPopsAndRespawns()
+    {
+        MainBubble bubble = Bubble();
+        DirtyBoi dirtyBoi = Level();
+        Shoot(bubble);
+        Assert.True(dirtyBoi.dirt[2] == null && dirtyBoi.dirt[1] != null);
+        Assert.True(sounds.bubblePopping.isPlaying && bubble.GetComponent<Animator>().GetBool("DoPop"));
+
+        // It respawns 1.5 s (76 steps) after popping, 8 steps into those 20.
+        World.Step(60);
+        Assert.True(bubble.transform.position.y > 2);
+        World.Step(10);
+        Assert.Equal(0f, bubble.transform.position.y);
+
+        Shoot(bubble);
+        Shoot(bubble);
+        Assert.DoesNotContain(dirtyBoi.dirt, piece => piece != null);
+        World.Step(51);
+        Assert.Equal(new[] { "Dialogue 1" }, SceneManager.loaded);
+    }
+
+    [Fact]
+    public void DirtyBoiSkipsDestroyedPiecesAndEndsWithPowerLeftOver()
+    {
+        DirtyBoi dirtyBoi = Level();
+        Dirt[] dirt = dirtyBoi.dirt;
+        Object.Destroy(dirt[2].gameObject);
+        dirtyBoi.Hit(1);
+        Assert.True(dirt[1] == null && dirt[0] != null);
+        dirtyBoi.Hit(3);
+        Assert.True(dirt[0] == null);
+        World.Step(51);
+        Assert.Equal(new[] { "Dialogue 1" }, SceneManager.loaded);
+    }
+
+    // An orb in the bubble's path, below DirtyBoi.
+    private static OrbScript Orb(int value)
+    {
+        GameObject orb = new GameObject { tag = "Orb" };
+        orb.transform.position = new Vector3(0, 1.5f, 0);
+        orb.AddComponent<Collider2D>();
+        OrbScript orbScript = orb.AddComponent<OrbScript>();
+        orbScript.value = value;
+        return orbScript;
+    }
+
+    // Job 5: orbs.
+    [Fact]
+    public void PositiveOrbRaisesThePowerAndExplodes()
+    {
+        MainBubble bubble = Bubble();
+        DirtyBoi dirtyBoi = Level();
+        OrbScript orb = Orb(1);
+        Shoot(bubble);
+        Assert.True(orb == null);
+        Assert.True(dirtyBoi.dirt[2] == null && dirtyBoi.dirt[1] == null && dirtyBoi.dirt[0] != null);
+    }
+
+    [Fact]
+    public void NegativeOrbPopsAWeakBubbleThatThenIgnoresOrbs()
+    {
+        MainBubble bubble = Bubble();
+        DirtyBoi dirtyBoi = Level();
+        OrbScript first = Orb(-1);
+        OrbScript second = Orb(-1);
+        Shoot(bubble);
+        Assert.True(sounds.bubbleMeeting.isPlaying && sounds.bubblePopping.isPlaying);
+        Assert.True(first == null && second != null);
+        Assert.DoesNotContain(dirtyBoi.dirt, piece => piece == null);
+    }
+
+    // Job 6: dirt piece.
+    [Fact]
+    public void DirtFadesWithItsLifeAndIsCleanAtZero()
+    {
+        Dirt dirt = Piece();
+        World.Step();
+        Assert.InRange(dirt.GetComponent<Animator>().GetFloat("Offset"), 0f, 1f);
+        Assert.False(dirt.Clean(75));
+        Assert.Equal(0.25f, dirt.GetComponent<SpriteRenderer>().color.a);
+        Assert.True(dirt.Clean(50));
+        Assert.Equal(0f, dirt.GetComponent<SpriteRenderer>().color.a);
+    }
+
+    // A dialogue canvas: the panel, with its Image and FadePanel, and a text under it.
+    private static FadePanel Panel()
+    {
+        GameObject canvas = new GameObject();
+        GameObject panel = new GameObject();
+        GameObject text = new GameObject();
+        panel.transform.SetParent(canvas.transform);
+        text.transform.SetParent(panel.transform);
+        panel.AddComponent<Image>();
+        text.AddComponent<TextMeshProUGUI>();
+        FadePanel fadePanel = panel.AddComponent<FadePanel>();
+        fadePanel.canvas = canvas.AddComponent<Canvas>();
+        World.Step();
+        return fadePanel;
+    }
+
+    private static void AssertShown(FadePanel panel, bool shown)
+    {
+        float alpha = shown ? 1f : 0f;
+        Assert.Equal(shown, panel.canvas.gameObject.activeSelf);
+        Assert.Equal(alpha, panel.GetComponent<Image>().color.a);
+        Assert.Equal(alpha, panel.canvas.GetComponentsInChildren<TextMeshProUGUI>()[0].color.a);
+    }
+
+    // Job 7: dialogue panel.
+    [Fact]
+    public void FadePanelFadesOutAndInAndSwapsSprites()
+    {
+        FadePanel panel = Panel();
+        panel.FadeOut();
+        World.Step(51);
+        AssertShown(panel, false);
+        panel.FadeIn();
+        World.Step(51);
+        AssertShown(panel, true);
+
+        panel.characterPanel = new Sprite();
+        panel.playerPanel = new Sprite();
+        panel.SetCharacterPanel();
+        Assert.Same(panel.characterPanel, panel.GetComponent<Image>().sprite);
+        panel.SetPlayerPanel();
+        Assert.Same(panel.playerPanel, panel.GetComponent<Image>().sprite);
+    }
+
+    // Job 8: ending. 7 s sad take 351 steps, 5 s of cry 251.
+    [Fact]
+    public void EndingCriesThanksAndSleeps()
+    {
+        GameObject bub = new GameObject();
+        bub.SetActive(false);
+        Animator animator = bub.AddComponent<Animator>();
+        Ending ending = bub.AddComponent<Ending>();
+        ending.bubbleAnimator = new GameObject().AddComponent<Animator>();
+        ending.thanksBox = new GameObject().AddComponent<Image>();
+        ending.thanksText = new GameObject().AddComponent<TextMeshProUGUI>();
+        bub.SetActive(true);
+        World.Step(340);
+        Assert.False(animator.GetBool("Cry"));
+        World.Step(11);
+        Assert.True(animator.GetBool("Cry"));
+
+        // No thanks before halfway through the cry, then they fade in.
+        World.Step(120);
+        Assert.Equal(0f, ending.thanksBox.color.a);
+        World.Step(100);
+        Assert.True(ending.thanksBox.color.a == 1 && ending.thanksText.color.a == 1);
+        Assert.False(animator.GetBool("Sleep"));
+        World.Step(32);
+        Assert.True(animator.GetBool("Sleep") && ending.bubbleAnimator.GetBool("Create"));
+
+        World.Step(51);
+        Assert.InRange(ending.thanksBox.color.a, 0f, 0.001f);
+        Assert.InRange(ending.thanksText.color.a, 0f, 0.001f);
     }
 }
