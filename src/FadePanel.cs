@@ -27,13 +27,13 @@ public class FadePanel : MonoBehaviour
 
     public void FadeOut()
     {
-        // Calls are not guarded, so starting a fade while another runs leaves both coroutines
-        // writing alpha each frame.
+        StopAllCoroutines();
         StartCoroutine(FadeOutCoroutine());
     }
 
     public void FadeIn()
     {
+        StopAllCoroutines();
         StartCoroutine(FadeInCoroutine());
     }
 

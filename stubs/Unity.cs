@@ -158,6 +158,8 @@ namespace UnityEngine
             }
         }
 
+        public void StopAllCoroutines() => coroutines.Clear();
+
         internal void Wake()
         {
             if (!awake)

@@ -284,6 +284,17 @@ public class GameTests
         Assert.Same(panel.playerPanel, panel.GetComponent<Image>().sprite);
     }
 
+    [Fact]
+    public void FadeInDuringFadeOutLeavesThePanelShown()
+    {
+        FadePanel panel = Panel();
+        panel.FadeOut();
+        World.Step(25);
+        panel.FadeIn();
+        World.Step(51);
+        AssertShown(panel, true);
+    }
+
     // Job 8: ending. 7 s sad take 351 steps, 5 s of cry 251.
     [Fact]
     public void EndingCriesThanksAndSleeps()
