@@ -34,8 +34,12 @@ public class DirtyBoi: MonoBehaviour
             {
                 Destroy(dirt[currentDirt].gameObject);
                 currentDirt -= 1;
+                while(currentDirt >= 0 && dirt[currentDirt] == null)
+                {
+                    currentDirt -= 1;
+                }
 
-                // Removing the last piece ends the level straight away, even if power is left
+                // Removing the last live piece ends the level straight away, even if power is left
                 // over.
                 if (currentDirt < 0)
                 {

@@ -189,6 +189,13 @@ public class GameTests
         Assert.True(dirt[0] == null);
         World.Step(51);
         Assert.Equal(new[] { "Dialogue 1" }, SceneManager.loaded);
+
+        // An empty first entry is no dirt left: removing the last live piece above it ends the level.
+        dirtyBoi = Level();
+        Object.Destroy(dirtyBoi.dirt[0].gameObject);
+        dirtyBoi.Hit(2);
+        World.Step(51);
+        Assert.Equal(new[] { "Level 1" }, SceneManager.loaded);
     }
 
     // An orb in the bubble's path, below DirtyBoi.
