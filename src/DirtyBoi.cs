@@ -49,7 +49,6 @@ public class DirtyBoi: MonoBehaviour
                 currentPower += 1;
             }
         }
-        return;
     }
 
     private void TriggerEnd()

@@ -8,7 +8,7 @@ using UnityEngine;
 public class MainBubble: Pressable
 {
     // Resets
-    private Vector3 scaleModifier = new Vector3((growScaleModifier), (growScaleModifier), (growScaleModifier));
+    private Vector3 scaleModifier = new Vector3(growScaleModifier, growScaleModifier, growScaleModifier);
     private Vector3 velocity = new Vector3(0, 0, 0);
     private Vector3 stoppinModifier = new Vector3(0.95f, 0.95f, 0.95f);
     private Boolean readyToLaunch;
