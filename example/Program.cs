@@ -1,4 +1,4 @@
-// The start: plays Unity's part for one run of the game, building only what the scenes would hold,
+// Plays Unity's part for one run of the game, building only what the scenes would hold,
 // from boot through the menu, the first dialogue and the first level, until "Dialogue 2" is loaded.
 using System;
 using UnityEngine;

@@ -32,7 +32,7 @@ public class GameTests
         sounds.bigBubblePopping = boot.AddComponent<AudioSource>();
     }
 
-    // Job 1: scene sequence. A fade of 1 s takes 51 steps of 0.02 s, as the sum of floats runs.
+    // A fade of 1 s takes 51 steps of 0.02 s, as the sum of floats runs.
     [Fact]
     public void LoaderFadesThroughTheScenesInOrder()
     {
@@ -57,7 +57,6 @@ public class GameTests
         }
     }
 
-    // Job 2: menu start.
     [Fact]
     public void MenuBubbleClickStartsTheGameOnce()
     {
@@ -97,7 +96,7 @@ public class GameTests
         World.Step(20);
     }
 
-    // Job 3: bubble shot. Grow-in takes 23 steps, inflating 0.2 to 0.5 about 100.
+    // Grow-in takes 23 steps, inflating 0.2 to 0.5 about 100.
     [Fact]
     public void BubbleGrowsInflatesWhileHeldAndLaunchesOnRelease()
     {
@@ -154,7 +153,6 @@ public class GameTests
         return dirtyBoi;
     }
 
-    // Job 4: cleaning hit.
     [Fact]
     public void BubbleHittingDirtyBoiCleansPopsAndRespawns()
     {
@@ -209,7 +207,6 @@ public class GameTests
         return orbScript;
     }
 
-    // Job 5: orbs.
     [Fact]
     public void PositiveOrbRaisesThePowerAndExplodes()
     {
@@ -234,7 +231,6 @@ public class GameTests
         Assert.DoesNotContain(dirtyBoi.dirt, piece => piece == null);
     }
 
-    // Job 6: dirt piece.
     [Fact]
     public void DirtFadesWithItsLifeAndIsCleanAtZero()
     {
@@ -271,7 +267,6 @@ public class GameTests
         Assert.Equal(alpha, panel.canvas.GetComponentsInChildren<TextMeshProUGUI>()[0].color.a);
     }
 
-    // Job 7: dialogue panel.
     [Fact]
     public void FadePanelFadesOutAndInAndSwapsSprites()
     {
@@ -302,7 +297,7 @@ public class GameTests
         AssertShown(panel, true);
     }
 
-    // Job 8: ending. 7 s sad take 351 steps, 5 s of cry 251.
+    // 7 s sad take 351 steps, 5 s of cry 251.
     [Fact]
     public void EndingCriesThanksAndSleeps()
     {
